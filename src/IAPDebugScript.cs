@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Assets;
+using Assets.Scripts.Utils;
+
+public class IAPDebugScript : MonoBehaviour
+{
+    public IAPDebugScript()
+    {
+    }
+
+    public void OnClick()
+    {
+        BoughtStateManager.BoughtGame.Bought = true;
+        BoughtStateManager.SaveBoughtState();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IContinueAction
+{
+    void ContinueAfterOfAds();
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Assets;
+using Assets.Scripts.Utils;
+
+public class LoadingScript : MonoBehaviour
+{
+    private bool isInit;
+
+    public LoadingScript()
+    {
+    }
+
+    // Use this for initialization
+    private void Start()
+    {
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+        if (!isInit)
+        {
+            var value = LocalizationManager.Instance.GetLocalizedValue("loading");
+            GetComponent<Text>().text = value;
+            isInit = true;
+        }
+    }
+}
