@@ -93,9 +93,10 @@ public static class Player
         }
     }
 
-    // Taps the active button or toggle whose path ends in the name, as a finger would.
+    // Taps the active button or toggle whose path ends in the name, as a finger would: in a new frame.
     public static string Click(string name)
     {
+        EngineLoop.Frame(FrameTime);
         List<GameObject> found = EngineLoop.Objects.Where(o => (o.GetComponent<Button>() != null || o.GetComponent<Toggle>() != null) && ("/" + PathOf(o)).EndsWith("/" + name)).ToList();
         List<GameObject> active = found.Where(o => o.activeInHierarchy).ToList();
         if (active.Count == 0)
