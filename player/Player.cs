@@ -39,11 +39,12 @@ public static class Player
         }
     }
 
-    // Registers the scenes and loads the first one, as Unity does at launch.
+    // Registers the scenes, loads the first one and runs its first frame, as Unity does at launch.
     public static void Start()
     {
         Scenes.Register();
         SceneManager.LoadScene("Startup");
+        EngineLoop.Frame(FrameTime);
     }
 
     public static void Execute(string line)

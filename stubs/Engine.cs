@@ -72,7 +72,6 @@ namespace UnityEngine
             }
             keysDown.Clear();
             Time.time += deltaTime;
-            LoadPendingScene();
         }
 
         static bool Runs(MonoBehaviour behaviour)
@@ -328,7 +327,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        // The scene is loaded at the end of the frame; objects kept with DontDestroyOnLoad stay.
+        // The scene is loaded in the next frame, before its scripts run; objects kept with DontDestroyOnLoad stay.
         public static void LoadScene(string sceneName)
         {
             EngineLoop.pendingScene = sceneName;

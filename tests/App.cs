@@ -23,6 +23,9 @@ public sealed class App : IDisposable
         Restart();
     }
 
+    // The screen of the first frame, as the player shows it.
+    public string FirstScreen { get; private set; }
+
     // What the app printed: sounds and log lines.
     public string Output { get { return output.ToString(); } }
 
@@ -47,6 +50,7 @@ public sealed class App : IDisposable
         StandInStore.ApprovesPurchases = false;
         Application.persistentDataPath = Data;
         Player.Start();
+        FirstScreen = Player.Show();
         Wait(1f);
     }
 
