@@ -402,6 +402,7 @@ public class Accel3D : MonoBehaviour
 		GameStateManager.SavedGame.CalibrateLandscapeRightVector = calibrateLandscapeRightVector;
 		GameStateManager.SavedGame.CalibratePortraitUpVector = calibratePortraitUpVector;
 		GameStateManager.SavedGame.CalibratePortraitDownVector = calibratePortraitDownVector;
+		GameStateManager.SaveGameState();
 	}
 	
 	private void UpdateOrientation()

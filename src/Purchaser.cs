@@ -156,6 +156,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
 
         var message = string.Format("Purchase Failed: Product: '{0}', Reason: {1}", product.definition.storeSpecificId, failureReason);
         MessagePanel.GetComponent<MessagePanelScript>().SetMessage(message);
+        MessagePanel.SetActive(true);
     }
 
     public void OnPurchaseFailedTest()
