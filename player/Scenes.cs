@@ -63,6 +63,7 @@ public static class Scenes
         ButtonScript settingsButton = Button<ButtonScript>("SettingsButton", settingsButtonPanel, s => s.AdsOnClick());
         AngleSoundButtonScript soundButton = Button<AngleSoundButtonScript>("SoundButton", settingsButtonPanel, s => s.OnClick());
         OrientationLockButtonScript orientationLock = Button<OrientationLockButtonScript>("OrientationLockButton", settingsButtonPanel, s => s.OnClick(), typeof(Image));
+        RecordButtonScript recordButton = Button<RecordButtonScript>("RecordButton", settingsButtonPanel, s => s.OnClick());
         Button("AdsButton", settingsButtonPanel, () => initGame.GetComponent<InitGame>().ShowAds());
         GameObject recordShowButtonPanel = Add("RecordShowButtonPanel", null);
 
@@ -188,6 +189,10 @@ public static class Scenes
         settingsButton.WindowPanel = settingsWindowPanel;
         settingsButton.BoughtOrAdsPanel = boughtOrAdsPanel;
         soundButton.AngleSoundWindowPanel = angleSoundWindowPanel;
+        recordButton.CameraManagerObj = cameraManager;
+        recordButton.AnglePanel = anglePanel.gameObject;
+        recordButton.VerticalAnglePanel = verticalAnglePanel.gameObject;
+        recordButton.RecordShowButtonPanel = recordShowButtonPanel;
         orientationLock.NormalOrientationLockSprite = new Sprite { name = "OrientationLockNormal" };
         orientationLock.HighlightOrientationLockSprite = new Sprite { name = "OrientationLockHighlight" };
         orientationLock.GetComponent<Image>().sprite = orientationLock.NormalOrientationLockSprite;
