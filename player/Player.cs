@@ -122,7 +122,7 @@ public static class Player
         return "clicked " + PathOf(active[0]);
     }
 
-    // What a person would see: texts, toggles, buttons, lit arrows, the camera, the bubbles, the phone and the labels.
+    // What a person would see: open panels, texts, toggles, buttons, lit arrows, the camera, the bubbles, the phone and the labels.
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
@@ -133,6 +133,10 @@ public static class Player
             Button button = o.GetComponent<Button>();
             Image image = o.GetComponent<Image>();
             Renderer renderer = o.GetComponent<Renderer>();
+            if (o.transform.parent == null && (o.name.Contains("Panel") || o.name.Contains("Window")))
+            {
+                screen.AppendLine("panel " + o.name);
+            }
             if (text != null && text.enabled)
             {
                 screen.AppendLine("text " + PathOf(o) + ": " + text.text.Replace("\n", " "));
