@@ -13,7 +13,8 @@ using System.Text.Json;
 namespace UnityEngine
 {
     // Calls the scripts as Unity does: Awake and OnEnable when an object becomes active, Start once before
-    // its first Update, Update each frame, the coroutines of an IEnumerator Start, then OnGUI.
+    // its first Update, Update each frame, the coroutines of an IEnumerator Start, then OnGUI; each in the
+    // order the behaviours were enabled.
     public static class EngineLoop
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -115,6 +116,9 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour behaviour in activated.ToList())
             {
+                // a behaviour runs after those enabled before it
+                behaviours.Remove(behaviour);
+                behaviours.Add(behaviour);
                 if (!behaviour.awoken)
                 {
                     behaviour.awoken = true;
