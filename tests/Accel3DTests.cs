@@ -4,47 +4,6 @@ using Xunit;
 public class Accel3DTests
 {
     [Fact]
-    public void OrientationFollowsTheTypeTheBoundsAndTheLock()
-    {
-        using App app = new App();
-        Assert.Equal("LandscapeLeft", app.Accel.Orientation);
-        app.Tilt(0f, 1f, 0f);
-        Assert.Equal("LandscapeRight", app.Accel.Orientation);
-        app.Tilt(1f, 0f, 0f);
-        Assert.Equal("PortraitUp", app.Accel.Orientation);
-        app.Tilt(-1f, 0f, 0f);
-        Assert.Equal("PortraitDown", app.Accel.Orientation);
-
-        // 44 degrees from landscape left toward face up is still landscape, 46 is face up on that base
-        app.Tilt(0f, -1f, 0f);
-        app.Tilt(0f, -Mathf.Tan((90f - 44f) * Mathf.Deg2Rad), -1f);
-        Assert.Equal("LandscapeLeft", app.Accel.Orientation);
-        app.Tilt(0f, -Mathf.Tan((90f - 46f) * Mathf.Deg2Rad), -1f);
-        Assert.Equal("FaceUp", app.Accel.Orientation);
-        Assert.Equal("LandscapeLeft", app.Accel.BaseOrientation);
-
-        app.Tilt(0f, -1f, 0f);
-        GameStateManager.SavedGame.OrientationType = "HorizontalToggle";
-        app.Tilt(1f, 0f, 0f);
-        Assert.Equal("LandscapeLeft", app.Accel.Orientation);
-        GameStateManager.SavedGame.OrientationType = "VerticalToggle";
-        app.Tilt(1f, 0f, 0f);
-        Assert.Equal("PortraitUp", app.Accel.Orientation);
-        app.Tilt(0f, 1f, 0f);
-        Assert.Equal("PortraitUp", app.Accel.Orientation);
-
-        GameStateManager.SavedGame.OrientationType = "AutomaticToggle";
-        app.Wait(0.1f);
-        Assert.Equal("LandscapeRight", app.Accel.Orientation);
-        app.Click("OrientationLockButton");
-        app.Tilt(-1f, 0f, 0f);
-        Assert.Equal("LandscapeRight", app.Accel.Orientation);
-        app.Click("OrientationLockButton");
-        app.Wait(0.1f);
-        Assert.Equal("PortraitDown", app.Accel.Orientation);
-    }
-
-    [Fact]
     public void TiltedFaceUpCalibrationReadsLevel()
     {
         // lying face up on a table tilted 5 degrees

@@ -56,6 +56,13 @@ public sealed class App : IDisposable
 
     public void Wait(float seconds) { Player.Wait(seconds); }
 
+    // Opens the settings window as an unpaid user does: the ads panel first, an ad, then the window.
+    public void OpenSettings()
+    {
+        Click("SettingsButton");
+        Click("ViewAdsButton");
+    }
+
     public void Click(string name) { Assert.StartsWith("clicked", Player.Click(name)); }
 
     public void Tilt(float x, float y, float z, float seconds = 1f)
@@ -72,6 +79,8 @@ public sealed class App : IDisposable
     public T Get<T>(string path) { return Find(path).GetComponent<T>(); }
 
     public string Text(string path) { return Get<Text>(path).text; }
+
+    public bool Lit(string arrow) { return Get<Image>(arrow).color.a > 0.5f; }
 
     public Accel3D Accel { get { return Get<Accel3D>("InitGame"); } }
 
