@@ -179,8 +179,8 @@ public class AnglePanelScript : MonoBehaviour, IContinueAction {
 				pitchAngleText.text = ang2.ToString("F1");
 				break;
 			case "PercentageToggle":
-				ang1 = (currentRollAngle / 45.0f) * 100.0f;
-				ang2 = (currentPitchAngle / 45.0f) * 100.0f;
+				ang1 = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+				ang2 = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
 				str = "%";
 				rollAngleText.text = ang1.ToString("F1");
 				pitchAngleText.text = ang2.ToString("F1");

@@ -188,8 +188,8 @@ public class VerticalAnglePanelScript : MonoBehaviour, IContinueAction {
 			break;
 
 		case "PercentageToggle":
-            mainAngle = (currentRollAngle / 45.0f) * 100.0f;
-            secondAngle = (currentPitchAngle / 45.0f) * 100.0f;
+            mainAngle = 100.0f * Mathf.Tan((Mathf.PI / 180) * currentRollAngle);
+            secondAngle = 100.0f * Mathf.Tan((Mathf.PI / 180) * currentPitchAngle);
 			unit = "%";
 			rollAngleText.text = mainAngle.ToString("F1");
             pitchAngleText.text = secondAngle.ToString("F1");

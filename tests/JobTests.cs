@@ -142,9 +142,12 @@ public class JobTests
         app.OpenSettings();
         app.Click("PercentageToggle");
         app.Wait(0.1f);
-        Assert.Equal("21.9", app.Text(Angle));
+        Assert.Equal("17.3", app.Text(Angle));
         Assert.Equal("%", app.Text(Unit));
         Assert.Equal("%", app.Text("VerticalWindowPanel/VerticalAnglePanel/UnitText"));
+        app.Tilt(0.98f, 0.17f, 0f, 3f);
+        Assert.Equal("17.3", app.Text(VerticalAngle));
+        app.Tilt(0.17f, -0.98f, 0f, 3f);
         app.Click("MilimeterPerMeterToggle");
         app.Wait(0.1f);
         Assert.Equal("173", app.Text(Angle));
