@@ -35,6 +35,6 @@ public class CameraGyro : MonoBehaviour {
 
 		transform.rotation = Quaternion.Euler(eularAngles);
 
-		transform.position = point + Quaternion.Euler(eularAngles) * (startPosition - point);
+		transform.position = point + Quaternion.Euler(eularAngles) * Quaternion.Inverse(startRotation) * (startPosition - point);
 	}
 }

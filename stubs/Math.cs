@@ -131,6 +131,11 @@ namespace UnityEngine
             return From(Num.Quaternion.Normalize(new Num.Quaternion(cross, 1f + dot)));
         }
 
+        public static Quaternion Inverse(Quaternion rotation)
+        {
+            return From(Num.Quaternion.Inverse(rotation.ToNumerics()));
+        }
+
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
             return From(Num.Quaternion.Slerp(a.ToNumerics(), b.ToNumerics(), Mathf.Clamp01(t)));

@@ -87,6 +87,14 @@ public class JobTests
     {
         using App app = new App();
         Assert.True(app.Find("Cam1").activeSelf);
+        // a camera placed above and behind the bubble, aimed at it, stays where it was placed while the phone is level
+        GameObject aimed = new GameObject("AimedCam", typeof(CameraGyro));
+        aimed.transform.position = new Vector3(0f, 3f, -4f);
+        aimed.transform.rotation = Quaternion.Euler(36.87f, 0f, 0f);
+        aimed.GetComponent<CameraGyro>().target = app.Find("Bubble");
+        app.Wait(0.1f);
+        Assert.Equal(3f, aimed.transform.position.y, 2);
+        Assert.Equal(-4f, aimed.transform.position.z, 2);
         app.Tilt(0f, 1f, 0f);
         Assert.Equal("LandscapeRight", app.Accel.Orientation);
         app.Tilt(1f, 0f, 0f);
