@@ -43,14 +43,14 @@ public class ZeroReferenceButtonScript : MonoBehaviour {
 		if(zeroRefToggle)
 		{
 			GetComponent<Image>().sprite = HighlightZeroRefSprite;
-			relativeEffect.InitEffect();
-			relative2Effect.InitEffect();
+			if(relativeEffect != null) relativeEffect.InitEffect();
+			if(relative2Effect != null) relative2Effect.InitEffect();
 		}
 		else
 		{
 			GetComponent<Image>().sprite = NormalZeroRefSprite;
-			relativeEffect.DisableEffect();
-			relative2Effect.DisableEffect();
+			if(relativeEffect != null) relativeEffect.DisableEffect();
+			if(relative2Effect != null) relative2Effect.DisableEffect();
 		}
 	}
 	
@@ -60,14 +60,14 @@ public class ZeroReferenceButtonScript : MonoBehaviour {
 		if(zeroRefToggle)
 		{
 			GetComponent<Image>().sprite = HighlightZeroRefSprite;
-			relativeEffect.InitEffect();
-			relative2Effect.InitEffect();
+			if(relativeEffect != null) relativeEffect.InitEffect();
+			if(relative2Effect != null) relative2Effect.InitEffect();
 		}
 		else
 		{
 			GetComponent<Image>().sprite = NormalZeroRefSprite;
-			relativeEffect.DisableEffect();
-			relative2Effect.DisableEffect();
+			if(relativeEffect != null) relativeEffect.DisableEffect();
+			if(relative2Effect != null) relative2Effect.DisableEffect();
 		}
 	}
 }
