@@ -188,24 +188,24 @@ public class VerticalAnglePanelScript : MonoBehaviour, IContinueAction {
 			break;
 
 		case "PercentageToggle":
-            mainAngle = 100.0f * Mathf.Tan((Mathf.PI / 180) * currentRollAngle);
-            secondAngle = 100.0f * Mathf.Tan((Mathf.PI / 180) * currentPitchAngle);
+            mainAngle = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+            secondAngle = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
 			unit = "%";
 			rollAngleText.text = mainAngle.ToString("F1");
             pitchAngleText.text = secondAngle.ToString("F1");
 			break;
 
 		case "MilimeterPerMeterToggle":
-            mainAngle = 1000.0f * Mathf.Tan((Mathf.PI / 180) *  currentRollAngle);
-            secondAngle = 1000.0f * Mathf.Tan((Mathf.PI / 180) * currentPitchAngle);
+            mainAngle = 1000.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+            secondAngle = 1000.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
 			unit = "mm/m";
 			rollAngleText.text = mainAngle.ToString("F0");
             pitchAngleText.text = secondAngle.ToString("F0");
 			break;
 
 		case "InchPerFootToggle":
-            mainAngle = 12.0f * Mathf.Tan((Mathf.PI / 180) * currentRollAngle);
-            secondAngle = 12.0f * Mathf.Tan((Mathf.PI / 180) * currentPitchAngle);
+            mainAngle = 12.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+            secondAngle = 12.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
 			unit = "in/ft";
 			rollAngleText.text = mainAngle.ToString("F1");
             pitchAngleText.text = secondAngle.ToString("F1");
