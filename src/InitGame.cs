@@ -71,7 +71,7 @@ public class InitGame : MonoBehaviour, IContinueAction
         isEnabledDic1.Add("PortraitUp", false);
         isEnabledDic1.Add("PortraitDown", false);
         ZeroReferenceButton.GetComponent<ZeroReferenceScript>().IsEnabledDic = isEnabledDic1;
-        ZeroReferenceButton.GetComponent<ZeroReferenceScript>().ReferenceOrientation = GameStateManager.Saved2Game.ReferenceOrientation.ToString();
+        ZeroReferenceButton.GetComponent<ZeroReferenceScript>().ReferenceOrientation = GameStateManager.Saved2Game.ReferenceOrientation;
         ZeroReferenceButton.GetComponent<ZeroReferenceScript>().SetState();
 
         var isEnabledDic2 = new Dictionary<string, bool>();
@@ -80,7 +80,7 @@ public class InitGame : MonoBehaviour, IContinueAction
         isEnabledDic2.Add("PortraitUp", GameStateManager.Saved2Game.IsEnabledRefPortraitUp);
         isEnabledDic2.Add("PortraitDown", GameStateManager.Saved2Game.IsEnabledRefPortraitDown);
         VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().IsEnabledDic = isEnabledDic2;
-        VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().ReferenceOrientation = GameStateManager.Saved2Game.VerticalReferenceOrientation.ToString();
+        VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().ReferenceOrientation = GameStateManager.Saved2Game.VerticalReferenceOrientation;
         VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().SetState();
 
         if(GameStateManager.Saved2Game.RecordListIndex > 0)

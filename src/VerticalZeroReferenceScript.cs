@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Utils;
 using UnityEngine.UI;
 
 public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction 
@@ -294,9 +293,9 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 	
 	private void SaveState()
 	{
-		GameStateManager.Saved2Game.ZeroReferencePortraitUpVector = (SerializableVector3) accel.ZeroReferencePortraitUpVector;
-		GameStateManager.Saved2Game.ZeroReferencePortraitDownVector = (SerializableVector3) accel.ZeroReferencePortraitDownVector;
-		GameStateManager.Saved2Game.ZeroReferencePortraitFaceUpVector = (SerializableVector3) accel.ZeroReferencePortraitFaceUpVector;
+		GameStateManager.Saved2Game.ZeroReferencePortraitUpVector = accel.ZeroReferencePortraitUpVector;
+		GameStateManager.Saved2Game.ZeroReferencePortraitDownVector = accel.ZeroReferencePortraitDownVector;
+		GameStateManager.Saved2Game.ZeroReferencePortraitFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 		GameStateManager.Saved2Game.IsEnabledRefPortraitUp = isEnabledDic["PortraitUp"];
 		GameStateManager.Saved2Game.IsEnabledRefPortraitDown = isEnabledDic["PortraitDown"];
 		GameStateManager.Saved2Game.VerticalReferenceOrientation = referenceOrientation;

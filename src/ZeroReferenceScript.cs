@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Assets.Scripts.Utils;
 
 public class ZeroReferenceScript : MonoBehaviour, IContinueAction
 {
@@ -335,9 +334,9 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
 
     private void SaveState()
     {
-        GameStateManager.Saved2Game.ZeroReferenceLandscapeLeftVector = (SerializableVector3)accel.ZeroReferenceLandscapeLeftVector;
-        GameStateManager.Saved2Game.ZeroReferenceLandscapeRightVector = (SerializableVector3)accel.ZeroReferenceLandscapeRightVector;
-        GameStateManager.Saved2Game.ZeroReferenceLandscapeFaceUpVector = (SerializableVector3)accel.ZeroReferenceLandscapeFaceUpVector;
+        GameStateManager.Saved2Game.ZeroReferenceLandscapeLeftVector = accel.ZeroReferenceLandscapeLeftVector;
+        GameStateManager.Saved2Game.ZeroReferenceLandscapeRightVector = accel.ZeroReferenceLandscapeRightVector;
+        GameStateManager.Saved2Game.ZeroReferenceLandscapeFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
         GameStateManager.Saved2Game.IsEnabledRefLandscapeLeft = isEnabledDic["LandscapeLeft"];
         GameStateManager.Saved2Game.IsEnabledRefLandscapeRight = isEnabledDic["LandscapeRight"];
         GameStateManager.Saved2Game.ReferenceOrientation = referenceOrientation;
