@@ -257,9 +257,7 @@ public class Accel3D : MonoBehaviour
 		{
 			rotation = Quaternion.FromToRotation(calibrateFaceUpVector, Vector3.back);
 
-			Vector3 calibrated = rotation * averageAcel;
-
-			calibrateFaceUpAverageAccel = new Vector3 (calibrated.x, calibrated.y, calibrated.z);
+			calibrateFaceUpAverageAccel = rotation * averageAcel;
 
 			calibrateAverageAccel = calibrateFaceUpAverageAccel;
 
@@ -286,9 +284,7 @@ public class Accel3D : MonoBehaviour
 		{
 			rotation = Quaternion.FromToRotation(calibrateLandscapeLeftVector, Vector3.up);
 
-			Vector3 calibrated = rotation * averageAcel;
-
-			calibrateLandscapeLeftAverageAccel = new Vector3 (calibrated.x, calibrated.y, calibrated.z);
+			calibrateLandscapeLeftAverageAccel = rotation * averageAcel;
 
 			calibrateAverageAccel = calibrateLandscapeLeftAverageAccel;
 
@@ -302,9 +298,7 @@ public class Accel3D : MonoBehaviour
 		{
 			rotation = Quaternion.FromToRotation(calibrateLandscapeRightVector, Vector3.down);
 
-			Vector3 calibrated = rotation * averageAcel;
-
-			calibrateLandscapeRightAverageAccel = new Vector3 (calibrated.x, calibrated.y, calibrated.z);
+			calibrateLandscapeRightAverageAccel = rotation * averageAcel;
 
 			calibrateAverageAccel = calibrateLandscapeRightAverageAccel;
 
@@ -318,9 +312,7 @@ public class Accel3D : MonoBehaviour
 		{
 			rotation = Quaternion.FromToRotation(calibratePortraitUpVector, Vector3.left);
 
-			Vector3 calibrated = rotation * averageAcel;
-
-			calibratePortraitUpAverageAccel = new Vector3 (calibrated.x, calibrated.y, calibrated.z);
+			calibratePortraitUpAverageAccel = rotation * averageAcel;
 
 			calibrateAverageAccel = calibratePortraitUpAverageAccel;
 
@@ -334,9 +326,7 @@ public class Accel3D : MonoBehaviour
 		{
 			rotation = Quaternion.FromToRotation(calibratePortraitDownVector, Vector3.right);
 
-			Vector3 calibrated = rotation * averageAcel;
-
-			calibratePortraitDownAverageAccel = new Vector3 (calibrated.x, calibrated.y, calibrated.z);
+			calibratePortraitDownAverageAccel = rotation * averageAcel;
 
 			calibrateAverageAccel = calibratePortraitDownAverageAccel;
 
