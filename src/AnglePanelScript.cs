@@ -103,7 +103,7 @@ public class AnglePanelScript : MonoBehaviour, IContinueAction {
 		if (isInit == false) {
 			modeMenu = ModeMenuPanel.GetComponent<ModeMenuScript>();
 			bubbleGyro = MainBubble.GetComponent<BubbleGyro>();
-			lastAverageAccel = new Vector3(bubbleGyro.RefAverageAccel.x, bubbleGyro.RefAverageAccel.y, bubbleGyro.RefAverageAccel.z);
+			lastAverageAccel = bubbleGyro.RefAverageAccel;
 			isInit = true;
 		}
 		
@@ -111,7 +111,7 @@ public class AnglePanelScript : MonoBehaviour, IContinueAction {
 			UpdateDisplayAngle();
 			UpdateRollDirArrow();
 			UpdatePitchDirArrow();
-			lastAverageAccel = new Vector3(bubbleGyro.RefAverageAccel.x, bubbleGyro.RefAverageAccel.y, bubbleGyro.RefAverageAccel.z);
+			lastAverageAccel = bubbleGyro.RefAverageAccel;
 		}
 	}
 

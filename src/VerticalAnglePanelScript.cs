@@ -87,7 +87,7 @@ public class VerticalAnglePanelScript : MonoBehaviour, IContinueAction {
 		if (!isInit) {
 			modeMenu = ModeMenuPanel.GetComponent<ModeMenuScript>();
 			verticalBubbleGyro = VerticalBubble.GetComponent<VerticalBubbleGyro>();
-			lastAverageAccel = new Vector3(verticalBubbleGyro.RefAverageAccel.x, verticalBubbleGyro.RefAverageAccel.y, verticalBubbleGyro.RefAverageAccel.z);
+			lastAverageAccel = verticalBubbleGyro.RefAverageAccel;
 			isInit = true;
 		}
 
@@ -95,7 +95,7 @@ public class VerticalAnglePanelScript : MonoBehaviour, IContinueAction {
 			UpdateDisplayAngle();
 			UpdateRollDirArrow();
             UpdatePitchDirArrow();
-			lastAverageAccel = new Vector3(verticalBubbleGyro.RefAverageAccel.x, verticalBubbleGyro.RefAverageAccel.y, verticalBubbleGyro.RefAverageAccel.z);
+			lastAverageAccel = verticalBubbleGyro.RefAverageAccel;
 		}
 	}
 

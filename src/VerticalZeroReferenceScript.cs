@@ -97,12 +97,12 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 		{
 			if(accel.Orientation == "PortraitUp")
 			{
-				accel.ZeroReferencePortraitUpVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+				accel.ZeroReferencePortraitUpVector = accel.CalibrateAverageAccel;
 				Quaternion rotate = Quaternion.AngleAxis(-90f, Vector3.up);
 				accel.ZeroReferencePortraitFaceUpVector = rotate * accel.CalibrateAverageAccel;
 				
-				zeroReferencePortraitUpVector = new Vector3(accel.ZeroReferencePortraitUpVector.x, accel.ZeroReferencePortraitUpVector.y, accel.ZeroReferencePortraitUpVector.z);
-				zeroReferencePortraitUpFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+				zeroReferencePortraitUpVector = accel.ZeroReferencePortraitUpVector;
+				zeroReferencePortraitUpFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 				zeroReferencePortraitDownVector = Vector3.zero;
 				zeroReferencePortraitDownFaceUpVector = Vector3.zero;
 				zeroReferencePortraitDownAngle = Vector3.zero;
@@ -117,14 +117,14 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 			}
 			else if(accel.Orientation == "PortraitDown")
 			{
-				accel.ZeroReferencePortraitDownVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+				accel.ZeroReferencePortraitDownVector = accel.CalibrateAverageAccel;
 				Quaternion rotate = Quaternion.AngleAxis(-90f, Vector3.down);
 				accel.ZeroReferencePortraitFaceUpVector = rotate * accel.CalibrateAverageAccel;
 				
 				zeroReferencePortraitUpVector = Vector3.zero;
 				zeroReferencePortraitUpFaceUpVector = Vector3.zero;
-				zeroReferencePortraitDownVector = new Vector3(accel.ZeroReferencePortraitDownVector.x, accel.ZeroReferencePortraitDownVector.y, accel.ZeroReferencePortraitDownVector.z);
-				zeroReferencePortraitDownFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+				zeroReferencePortraitDownVector = accel.ZeroReferencePortraitDownVector;
+				zeroReferencePortraitDownFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 				zeroReferencePortraitUpAngle = Vector3.zero;
 				isEnabledDic["PortraitUp"] = false;
 				Vector3 angle = Vector3.zero;
@@ -139,12 +139,12 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 			{
 				if(accel.BaseOrientation == "PortraitUp")
 				{
-					accel.ZeroReferencePortraitFaceUpVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+					accel.ZeroReferencePortraitFaceUpVector = accel.CalibrateAverageAccel;
 					Quaternion rotate = Quaternion.AngleAxis(90f, Vector3.up);
 					accel.ZeroReferencePortraitUpVector = rotate * accel.CalibrateAverageAccel;
 					
-					zeroReferencePortraitUpVector = new Vector3(accel.ZeroReferencePortraitUpVector.x, accel.ZeroReferencePortraitUpVector.y, accel.ZeroReferencePortraitUpVector.z);
-					zeroReferencePortraitUpFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+					zeroReferencePortraitUpVector = accel.ZeroReferencePortraitUpVector;
+					zeroReferencePortraitUpFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 					zeroReferencePortraitDownVector = Vector3.zero;
 					zeroReferencePortraitDownFaceUpVector = Vector3.zero;
 					zeroReferencePortraitDownAngle = Vector3.zero;
@@ -159,14 +159,14 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 				}
 				else if(accel.BaseOrientation == "PortraitDown")
 				{
-					accel.ZeroReferencePortraitFaceUpVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+					accel.ZeroReferencePortraitFaceUpVector = accel.CalibrateAverageAccel;
 					Quaternion rotate = Quaternion.AngleAxis(90f, Vector3.down);
 					accel.ZeroReferencePortraitDownVector = rotate * accel.CalibrateAverageAccel;
 					
 					zeroReferencePortraitUpVector = Vector3.zero;
 					zeroReferencePortraitUpFaceUpVector = Vector3.zero;
-					zeroReferencePortraitDownVector = new Vector3(accel.ZeroReferencePortraitDownVector.x, accel.ZeroReferencePortraitDownVector.y, accel.ZeroReferencePortraitDownVector.z);
-					zeroReferencePortraitDownFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+					zeroReferencePortraitDownVector = accel.ZeroReferencePortraitDownVector;
+					zeroReferencePortraitDownFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 					zeroReferencePortraitUpAngle = Vector3.zero;
 					isEnabledDic["PortraitUp"] = false;
 					Vector3 angle = Vector3.zero;
@@ -227,8 +227,8 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 	{
 		if(referenceOrientation == "PortraitUp")
 		{
-			zeroReferencePortraitUpVector = new Vector3(accel.ZeroReferencePortraitUpVector.x, accel.ZeroReferencePortraitUpVector.y, accel.ZeroReferencePortraitUpVector.z);
-			zeroReferencePortraitUpFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+			zeroReferencePortraitUpVector = accel.ZeroReferencePortraitUpVector;
+			zeroReferencePortraitUpFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 			zeroReferencePortraitDownVector = Vector3.zero;
 			zeroReferencePortraitDownFaceUpVector = Vector3.zero;
 			zeroReferencePortraitDownAngle = Vector3.zero;
@@ -245,8 +245,8 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 		{
 			zeroReferencePortraitUpVector = Vector3.zero;
 			zeroReferencePortraitUpFaceUpVector = Vector3.zero;
-			zeroReferencePortraitDownVector = new Vector3(accel.ZeroReferencePortraitDownVector.x, accel.ZeroReferencePortraitDownVector.y, accel.ZeroReferencePortraitDownVector.z);
-			zeroReferencePortraitDownFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+			zeroReferencePortraitDownVector = accel.ZeroReferencePortraitDownVector;
+			zeroReferencePortraitDownFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 			zeroReferencePortraitUpAngle = Vector3.zero;
 			isEnabledDic["PortraitUp"] = false;
 			isEnabledDic["PortraitDown"] = true;
@@ -259,8 +259,8 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 		}
 		else if(referenceOrientation == "PortraitUpFaceUp")
 		{
-			zeroReferencePortraitUpVector = new Vector3(accel.ZeroReferencePortraitUpVector.x, accel.ZeroReferencePortraitUpVector.y, accel.ZeroReferencePortraitUpVector.z);
-			zeroReferencePortraitUpFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+			zeroReferencePortraitUpVector = accel.ZeroReferencePortraitUpVector;
+			zeroReferencePortraitUpFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 			zeroReferencePortraitDownVector = Vector3.zero;
 			zeroReferencePortraitDownFaceUpVector = Vector3.zero;
 			zeroReferencePortraitDownAngle = Vector3.zero;
@@ -277,8 +277,8 @@ public class VerticalZeroReferenceScript : MonoBehaviour,IContinueAction
 		{
 			zeroReferencePortraitUpVector = Vector3.zero;
 			zeroReferencePortraitUpFaceUpVector = Vector3.zero;
-			zeroReferencePortraitDownVector = new Vector3(accel.ZeroReferencePortraitDownVector.x, accel.ZeroReferencePortraitDownVector.y, accel.ZeroReferencePortraitDownVector.z);
-			zeroReferencePortraitDownFaceUpVector = new Vector3(accel.ZeroReferencePortraitFaceUpVector.x, accel.ZeroReferencePortraitFaceUpVector.y, accel.ZeroReferencePortraitFaceUpVector.z);
+			zeroReferencePortraitDownVector = accel.ZeroReferencePortraitDownVector;
+			zeroReferencePortraitDownFaceUpVector = accel.ZeroReferencePortraitFaceUpVector;
 			zeroReferencePortraitUpAngle = Vector3.zero;
 			isEnabledDic["PortraitUp"] = false;
 			isEnabledDic["PortraitDown"] = true;

@@ -117,12 +117,12 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
         {
             if (accel.Orientation == "LandscapeLeft")
             {
-                accel.ZeroReferenceLandscapeLeftVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+                accel.ZeroReferenceLandscapeLeftVector = accel.CalibrateAverageAccel;
                 Quaternion quat = Quaternion.AngleAxis(-90, Vector3.right);
                 accel.ZeroReferenceLandscapeFaceUpVector = quat *  accel.CalibrateAverageAccel;
 
-                zeroReferenceLandscapeLeftVector = new Vector3(accel.ZeroReferenceLandscapeLeftVector.x, accel.ZeroReferenceLandscapeLeftVector.y, accel.ZeroReferenceLandscapeLeftVector.z);
-                zeroReferenceLandLeftFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+                zeroReferenceLandscapeLeftVector = accel.ZeroReferenceLandscapeLeftVector;
+                zeroReferenceLandLeftFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
                 zeroReferenceLandscapeRightVector = Vector3.zero;
                 zeroReferenceLandRightFaceUpVector = Vector3.zero;
                 zeroReferenceLandscapeRightAngle = Vector3.zero;
@@ -140,14 +140,14 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
             }
             else if (accel.Orientation == "LandscapeRight")
             {
-                accel.ZeroReferenceLandscapeRightVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+                accel.ZeroReferenceLandscapeRightVector = accel.CalibrateAverageAccel;
                 Quaternion quat = Quaternion.AngleAxis(-90, Vector3.left);
                 accel.ZeroReferenceLandscapeFaceUpVector = quat *  accel.CalibrateAverageAccel;
 
                 zeroReferenceLandscapeLeftVector = Vector3.zero;
                 zeroReferenceLandLeftFaceUpVector = Vector3.zero;
-                zeroReferenceLandscapeRightVector = new Vector3(accel.ZeroReferenceLandscapeRightVector.x, accel.ZeroReferenceLandscapeRightVector.y, accel.ZeroReferenceLandscapeRightVector.z);
-                zeroReferenceLandRightFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+                zeroReferenceLandscapeRightVector = accel.ZeroReferenceLandscapeRightVector;
+                zeroReferenceLandRightFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
                 zeroReferenceLandscapeLeftAngle = Vector3.zero;
                 isEnabledDic["LandscapeLeft"] = false;
 
@@ -165,12 +165,12 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
             {
                 if (accel.BaseOrientation == "LandscapeLeft")
                 {
-                    accel.ZeroReferenceLandscapeFaceUpVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+                    accel.ZeroReferenceLandscapeFaceUpVector = accel.CalibrateAverageAccel;
                     Quaternion quat = Quaternion.AngleAxis(90, Vector3.right);
                     accel.ZeroReferenceLandscapeLeftVector = quat * accel.CalibrateAverageAccel;
 
-                    zeroReferenceLandscapeLeftVector = new Vector3(accel.ZeroReferenceLandscapeLeftVector.x, accel.ZeroReferenceLandscapeLeftVector.y, accel.ZeroReferenceLandscapeLeftVector.z);
-                    zeroReferenceLandLeftFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+                    zeroReferenceLandscapeLeftVector = accel.ZeroReferenceLandscapeLeftVector;
+                    zeroReferenceLandLeftFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
                     zeroReferenceLandscapeRightVector = Vector3.zero;
                     zeroReferenceLandRightFaceUpVector = Vector3.zero;
                     zeroReferenceLandscapeRightAngle = Vector3.zero;
@@ -188,14 +188,14 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
                 }
                 else if (accel.BaseOrientation == "LandscapeRight")
                 {
-                    accel.ZeroReferenceLandscapeFaceUpVector = new Vector3(accel.CalibrateAverageAccel.x, accel.CalibrateAverageAccel.y, accel.CalibrateAverageAccel.z);
+                    accel.ZeroReferenceLandscapeFaceUpVector = accel.CalibrateAverageAccel;
                     Quaternion quat = Quaternion.AngleAxis(90, Vector3.left);
                     accel.ZeroReferenceLandscapeRightVector = quat * accel.CalibrateAverageAccel;
 
                     zeroReferenceLandscapeLeftVector = Vector3.zero;
                     zeroReferenceLandLeftFaceUpVector = Vector3.zero;
-                    zeroReferenceLandscapeRightVector = new Vector3(accel.ZeroReferenceLandscapeRightVector.x, accel.ZeroReferenceLandscapeRightVector.y, accel.ZeroReferenceLandscapeRightVector.z);
-                    zeroReferenceLandRightFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+                    zeroReferenceLandscapeRightVector = accel.ZeroReferenceLandscapeRightVector;
+                    zeroReferenceLandRightFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
                     zeroReferenceLandscapeLeftAngle = Vector3.zero;
                     isEnabledDic["LandscapeLeft"] = false;
 
@@ -260,8 +260,8 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
     {
         if (referenceOrientation == "LandscapeLeft")
         {
-            zeroReferenceLandscapeLeftVector = new Vector3(accel.ZeroReferenceLandscapeLeftVector.x, accel.ZeroReferenceLandscapeLeftVector.y, accel.ZeroReferenceLandscapeLeftVector.z);
-            zeroReferenceLandLeftFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+            zeroReferenceLandscapeLeftVector = accel.ZeroReferenceLandscapeLeftVector;
+            zeroReferenceLandLeftFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
             zeroReferenceLandscapeRightVector = Vector3.zero;
             zeroReferenceLandRightFaceUpVector = Vector3.zero;
             zeroReferenceLandscapeRightAngle = Vector3.zero;
@@ -280,8 +280,8 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
         {
             zeroReferenceLandscapeLeftVector = Vector3.zero;
             zeroReferenceLandLeftFaceUpVector = Vector3.zero;
-            zeroReferenceLandscapeRightVector = new Vector3(accel.ZeroReferenceLandscapeRightVector.x, accel.ZeroReferenceLandscapeRightVector.y, accel.ZeroReferenceLandscapeRightVector.z);
-            zeroReferenceLandRightFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+            zeroReferenceLandscapeRightVector = accel.ZeroReferenceLandscapeRightVector;
+            zeroReferenceLandRightFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
             zeroReferenceLandscapeLeftAngle = Vector3.zero;
             isEnabledDic["LandscapeLeft"] = false;
             isEnabledDic["LandscapeRight"] = true;
@@ -296,8 +296,8 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
         }
         else if (referenceOrientation == "LandLeftFaceUp")
         {
-            zeroReferenceLandscapeLeftVector = new Vector3(accel.ZeroReferenceLandscapeLeftVector.x, accel.ZeroReferenceLandscapeLeftVector.y, accel.ZeroReferenceLandscapeLeftVector.z);
-            zeroReferenceLandLeftFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+            zeroReferenceLandscapeLeftVector = accel.ZeroReferenceLandscapeLeftVector;
+            zeroReferenceLandLeftFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
             zeroReferenceLandscapeRightVector = Vector3.zero;
             zeroReferenceLandRightFaceUpVector = Vector3.zero;
             zeroReferenceLandscapeRightAngle = Vector3.zero;
@@ -316,8 +316,8 @@ public class ZeroReferenceScript : MonoBehaviour, IContinueAction
         {
             zeroReferenceLandscapeLeftVector = Vector3.zero;
             zeroReferenceLandLeftFaceUpVector = Vector3.zero;
-            zeroReferenceLandscapeRightVector = new Vector3(accel.ZeroReferenceLandscapeRightVector.x, accel.ZeroReferenceLandscapeRightVector.y, accel.ZeroReferenceLandscapeRightVector.z);
-            zeroReferenceLandRightFaceUpVector = new Vector3(accel.ZeroReferenceLandscapeFaceUpVector.x, accel.ZeroReferenceLandscapeFaceUpVector.y, accel.ZeroReferenceLandscapeFaceUpVector.z);
+            zeroReferenceLandscapeRightVector = accel.ZeroReferenceLandscapeRightVector;
+            zeroReferenceLandRightFaceUpVector = accel.ZeroReferenceLandscapeFaceUpVector;
             zeroReferenceLandscapeLeftAngle = Vector3.zero;
             isEnabledDic["LandscapeLeft"] = false;
             isEnabledDic["LandscapeRight"] = true;
