@@ -31,11 +31,11 @@ public class InitGame : MonoBehaviour, IContinueAction
     {
         if (!BoughtStateManager.BoughtGame.Bought)
         {
-            var saveCalibrateFaceUpVector = new Vector3(GameStateManager.SavedGame.CalibrateFaceUpVector.x, GameStateManager.SavedGame.CalibrateFaceUpVector.y, GameStateManager.SavedGame.CalibrateFaceUpVector.z);
-            var saveCalibrateLandscapeLeftVector = new Vector3(GameStateManager.SavedGame.CalibrateLandscapeLeftVector.x, GameStateManager.SavedGame.CalibrateLandscapeLeftVector.y, GameStateManager.SavedGame.CalibrateLandscapeLeftVector.z);
-            var saveCalibrateLandscapeRightVector = new Vector3(GameStateManager.SavedGame.CalibrateLandscapeRightVector.x, GameStateManager.SavedGame.CalibrateLandscapeRightVector.y, GameStateManager.SavedGame.CalibrateLandscapeRightVector.z);
-            var saveCalibratePortraitUpVector = new Vector3(GameStateManager.SavedGame.CalibratePortraitUpVector.x, GameStateManager.SavedGame.CalibratePortraitUpVector.y, GameStateManager.SavedGame.CalibratePortraitUpVector.z);
-            var saveCalibratePortraitDownVector = new Vector3(GameStateManager.SavedGame.CalibratePortraitDownVector.x, GameStateManager.SavedGame.CalibratePortraitDownVector.y, GameStateManager.SavedGame.CalibratePortraitDownVector.z);
+            var saveCalibrateFaceUpVector = GameStateManager.SavedGame.CalibrateFaceUpVector;
+            var saveCalibrateLandscapeLeftVector = GameStateManager.SavedGame.CalibrateLandscapeLeftVector;
+            var saveCalibrateLandscapeRightVector = GameStateManager.SavedGame.CalibrateLandscapeRightVector;
+            var saveCalibratePortraitUpVector = GameStateManager.SavedGame.CalibratePortraitUpVector;
+            var saveCalibratePortraitDownVector = GameStateManager.SavedGame.CalibratePortraitDownVector;
 
             GameStateManager.SavedGame = new GameState();
             GameStateManager.SavedGame.CalibrateFaceUpVector = saveCalibrateFaceUpVector;
