@@ -166,49 +166,49 @@ public class AnglePanelScript : MonoBehaviour, IContinueAction {
 		currentPitchAngle = Mathf.Abs(currentPitchAngle);
 
 		//display angles
-		float ang1 = 0.0f;
-		float ang2 = 0.0f;
-		string str = string.Empty;
+		float mainAngle = 0.0f;
+		float secondAngle = 0.0f;
+		string unit = string.Empty;
 		switch(modeMenu.CurrentMode)
 		{
 			case "DegToggle":
-				ang1 = currentRollAngle;
-				ang2 = currentPitchAngle;
-				str = LocalizationManager.Instance.GetLocalizedValue("deg");
-				rollAngleText.text = ang1.ToString("F1");
-				pitchAngleText.text = ang2.ToString("F1");
+				mainAngle = currentRollAngle;
+				secondAngle = currentPitchAngle;
+				unit = LocalizationManager.Instance.GetLocalizedValue("deg");
+				rollAngleText.text = mainAngle.ToString("F1");
+				pitchAngleText.text = secondAngle.ToString("F1");
 				break;
 			case "PercentageToggle":
-				ang1 = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
-				ang2 = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
-				str = "%";
-				rollAngleText.text = ang1.ToString("F1");
-				pitchAngleText.text = ang2.ToString("F1");
+				mainAngle = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+				secondAngle = 100.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
+				unit = "%";
+				rollAngleText.text = mainAngle.ToString("F1");
+				pitchAngleText.text = secondAngle.ToString("F1");
 				break;
 			case "MilimeterPerMeterToggle":
-				ang1 = 1000.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
-				ang2 = 1000.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
-				str = "mm/m";
-				rollAngleText.text = ang1.ToString("F0");
-				pitchAngleText.text = ang2.ToString("F0");
+				mainAngle = 1000.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+				secondAngle = 1000.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
+				unit = "mm/m";
+				rollAngleText.text = mainAngle.ToString("F0");
+				pitchAngleText.text = secondAngle.ToString("F0");
 				break;
 			case "InchPerFootToggle":
-				ang1 = 12.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
-				ang2 = 12.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
-				str = "in/ft";
-				rollAngleText.text = ang1.ToString("F1");
-				pitchAngleText.text = ang2.ToString("F1");
+				mainAngle = 12.0f * Mathf.Tan(Mathf.Deg2Rad * currentRollAngle);
+				secondAngle = 12.0f * Mathf.Tan(Mathf.Deg2Rad * currentPitchAngle);
+				unit = "in/ft";
+				rollAngleText.text = mainAngle.ToString("F1");
+				pitchAngleText.text = secondAngle.ToString("F1");
 				break;
 			default:
-				ang1 = currentRollAngle;
-				ang2 = currentPitchAngle;
-				str = "deg";
-				rollAngleText.text = ang1.ToString("F1");
-				pitchAngleText.text = ang2.ToString("F1");
+				mainAngle = currentRollAngle;
+				secondAngle = currentPitchAngle;
+				unit = "deg";
+				rollAngleText.text = mainAngle.ToString("F1");
+				pitchAngleText.text = secondAngle.ToString("F1");
 				break;
 		}
 		
-		unitText.text = str;
+		unitText.text = unit;
 	}
 
 	//update roll direction arrow

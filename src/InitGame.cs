@@ -65,21 +65,21 @@ public class InitGame : MonoBehaviour, IContinueAction
         accel.ZeroReferencePortraitDownVector = new Vector3(GameStateManager.Saved2Game.ZeroReferencePortraitDownVector.x, GameStateManager.Saved2Game.ZeroReferencePortraitDownVector.y, GameStateManager.Saved2Game.ZeroReferencePortraitDownVector.z);
         accel.ZeroReferencePortraitFaceUpVector = new Vector3(GameStateManager.Saved2Game.ZeroReferencePortraitFaceUpVector.x, GameStateManager.Saved2Game.ZeroReferencePortraitFaceUpVector.y, GameStateManager.Saved2Game.ZeroReferencePortraitFaceUpVector.z);
 
-        var isEnabledDic1 = new Dictionary<string, bool>();
-        isEnabledDic1.Add("LandscapeLeft", GameStateManager.Saved2Game.IsEnabledRefLandscapeLeft);
-        isEnabledDic1.Add("LandscapeRight", GameStateManager.Saved2Game.IsEnabledRefLandscapeRight);
-        isEnabledDic1.Add("PortraitUp", false);
-        isEnabledDic1.Add("PortraitDown", false);
-        ZeroReferenceButton.GetComponent<ZeroReferenceScript>().IsEnabledDic = isEnabledDic1;
+        var isEnabledDic = new Dictionary<string, bool>();
+        isEnabledDic.Add("LandscapeLeft", GameStateManager.Saved2Game.IsEnabledRefLandscapeLeft);
+        isEnabledDic.Add("LandscapeRight", GameStateManager.Saved2Game.IsEnabledRefLandscapeRight);
+        isEnabledDic.Add("PortraitUp", false);
+        isEnabledDic.Add("PortraitDown", false);
+        ZeroReferenceButton.GetComponent<ZeroReferenceScript>().IsEnabledDic = isEnabledDic;
         ZeroReferenceButton.GetComponent<ZeroReferenceScript>().ReferenceOrientation = GameStateManager.Saved2Game.ReferenceOrientation;
         ZeroReferenceButton.GetComponent<ZeroReferenceScript>().SetState();
 
-        var isEnabledDic2 = new Dictionary<string, bool>();
-        isEnabledDic2.Add("LandscapeLeft", false);
-        isEnabledDic2.Add("LandscapeRight", false);
-        isEnabledDic2.Add("PortraitUp", GameStateManager.Saved2Game.IsEnabledRefPortraitUp);
-        isEnabledDic2.Add("PortraitDown", GameStateManager.Saved2Game.IsEnabledRefPortraitDown);
-        VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().IsEnabledDic = isEnabledDic2;
+        var verticalIsEnabledDic = new Dictionary<string, bool>();
+        verticalIsEnabledDic.Add("LandscapeLeft", false);
+        verticalIsEnabledDic.Add("LandscapeRight", false);
+        verticalIsEnabledDic.Add("PortraitUp", GameStateManager.Saved2Game.IsEnabledRefPortraitUp);
+        verticalIsEnabledDic.Add("PortraitDown", GameStateManager.Saved2Game.IsEnabledRefPortraitDown);
+        VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().IsEnabledDic = verticalIsEnabledDic;
         VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().ReferenceOrientation = GameStateManager.Saved2Game.VerticalReferenceOrientation;
         VerticalZeroReferenceButton.GetComponent<VerticalZeroReferenceScript>().SetState();
 
