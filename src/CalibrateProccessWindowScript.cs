@@ -210,35 +210,35 @@ public class CalibrateProccessWindowScript : MonoBehaviour
 			if (calibrateStep <= 5)
 			{
 
-				RectTransform rectTransform = CalibrateTextPanel.GetComponent<RectTransform>();
-				rectTransform.sizeDelta = new Vector2(784, 77);
-				rectTransform.rect.Set(0, 0, 784, 77);
-				rectTransform.anchorMin = new Vector2(0.5f, 1f);
-				rectTransform.anchorMax = new Vector2(0.5f, 1f);
-				rectTransform.anchoredPosition = new Vector2(0, -43);
-				rectTransform.transform.rotation = Quaternion.Euler(0, 0, 0);
+				RectTransform calibrateTextPanelTransform = CalibrateTextPanel.GetComponent<RectTransform>();
+				calibrateTextPanelTransform.sizeDelta = new Vector2(784, 77);
+				calibrateTextPanelTransform.rect.Set(0, 0, 784, 77);
+				calibrateTextPanelTransform.anchorMin = new Vector2(0.5f, 1f);
+				calibrateTextPanelTransform.anchorMax = new Vector2(0.5f, 1f);
+				calibrateTextPanelTransform.anchoredPosition = new Vector2(0, -43);
+				calibrateTextPanelTransform.transform.rotation = Quaternion.Euler(0, 0, 0);
 
-				RectTransform rectTransform1 = CalibratePanel.GetComponent<RectTransform>();
-				rectTransform1.anchorMin = new Vector2(0.5f, 0f);
-				rectTransform1.anchorMax = new Vector2(0.5f, 0f);
-				rectTransform1.anchoredPosition = new Vector2(0, 55);
-				rectTransform1.transform.rotation = Quaternion.Euler(0, 0, 0);
+				RectTransform calibratePanelTransform = CalibratePanel.GetComponent<RectTransform>();
+				calibratePanelTransform.anchorMin = new Vector2(0.5f, 0f);
+				calibratePanelTransform.anchorMax = new Vector2(0.5f, 0f);
+				calibratePanelTransform.anchoredPosition = new Vector2(0, 55);
+				calibratePanelTransform.transform.rotation = Quaternion.Euler(0, 0, 0);
 			}
 			else
 			{
-				RectTransform rectTransform = CalibrateTextPanel.GetComponent<RectTransform>();
-				rectTransform.sizeDelta = new Vector2(475, 120);
-				rectTransform.rect.Set(0, 0, 475, 120);
-				rectTransform.anchorMin = new Vector2(0f, 0.5f);
-				rectTransform.anchorMax = new Vector2(0f, 0.5f);
-				rectTransform.anchoredPosition = new Vector2(62, 0);
-				rectTransform.transform.rotation = Quaternion.Euler(0, 0, 90f);
+				RectTransform calibrateTextPanelTransform = CalibrateTextPanel.GetComponent<RectTransform>();
+				calibrateTextPanelTransform.sizeDelta = new Vector2(475, 120);
+				calibrateTextPanelTransform.rect.Set(0, 0, 475, 120);
+				calibrateTextPanelTransform.anchorMin = new Vector2(0f, 0.5f);
+				calibrateTextPanelTransform.anchorMax = new Vector2(0f, 0.5f);
+				calibrateTextPanelTransform.anchoredPosition = new Vector2(62, 0);
+				calibrateTextPanelTransform.transform.rotation = Quaternion.Euler(0, 0, 90f);
 
-				RectTransform rectTransform1 = CalibratePanel.GetComponent<RectTransform>();
-				rectTransform1.anchorMin = new Vector2(1, 0.5f);
-				rectTransform1.anchorMax = new Vector2(1, 0.5f);
-				rectTransform1.anchoredPosition = new Vector2(-53, 0);
-				rectTransform1.transform.rotation = Quaternion.Euler(0, 0, 90f);
+				RectTransform calibratePanelTransform = CalibratePanel.GetComponent<RectTransform>();
+				calibratePanelTransform.anchorMin = new Vector2(1, 0.5f);
+				calibratePanelTransform.anchorMax = new Vector2(1, 0.5f);
+				calibratePanelTransform.anchoredPosition = new Vector2(-53, 0);
+				calibratePanelTransform.transform.rotation = Quaternion.Euler(0, 0, 90f);
 			}
 
 			state = State.CALIBRATE_STARTING;
@@ -468,9 +468,9 @@ public class CalibrateProccessWindowScript : MonoBehaviour
 		}
 	}
 
-	void DisableEffect(bool state)
+	void DisableEffect(bool isOn)
 	{
-		calibrateToggle.isOn = state;
+		calibrateToggle.isOn = isOn;
 	}
 
 	public void Reset()
