@@ -12,7 +12,7 @@ public class AngleSoundScript : MonoBehaviour {
 
 	private AudioSource audioSource;
 
-	private AngleSoundWindowScript script;
+	private AngleSoundWindowScript angleSoundWindowScript;
 	private BubbleGyro bubbleGyro;
 	private Accel3D accel;
 	private AnglePanelScript anglePanelScript;
@@ -25,7 +25,7 @@ public class AngleSoundScript : MonoBehaviour {
 
 	void Init() {
 		bubbleGyro = MainBubble.GetComponent<BubbleGyro>();
-		script = AngleSoundWindow.GetComponent<AngleSoundWindowScript>();
+		angleSoundWindowScript = AngleSoundWindow.GetComponent<AngleSoundWindowScript>();
 		if (accel == null) {
 			accel = GameObject.Find("InitGame").GetComponent<Accel3D>();
 		}
@@ -47,11 +47,11 @@ public class AngleSoundScript : MonoBehaviour {
 			return;
 		}
 		if (!GameStateManager.SavedGame.BeepEnabled) { return; }
-		if(script.SoundAngleList != null) {
+		if(angleSoundWindowScript.SoundAngleList != null) {
 			float deadlineAngleRange = 0.2f;
 			float currentAngle = anglePanelScript.CurrentRollAngle;
 
-			foreach (Assets.SoundAngleItem item in script.SoundAngleList) {
+			foreach (Assets.SoundAngleItem item in angleSoundWindowScript.SoundAngleList) {
 				if (item.EnabledAngle == true && !audioSource.isPlaying && 
 					item.Angle > (currentAngle - deadlineAngleRange) &&
 					item.Angle < (currentAngle + deadlineAngleRange) && item.SoundCount > 0) {

@@ -12,7 +12,7 @@ public class VerticalSoundScript : MonoBehaviour
     public GameObject VerticalAnglePanel;
 
     private AudioSource audioSource;
-    private AngleSoundWindowScript script;
+    private AngleSoundWindowScript angleSoundWindowScript;
     private VerticalBubbleGyro bubbleGyro;
     private Accel3D accel;
 
@@ -28,7 +28,7 @@ public class VerticalSoundScript : MonoBehaviour
     private void Init()
     {
         bubbleGyro = VerticalBubble.GetComponent<VerticalBubbleGyro>();
-        script = AngleSoundWindow.GetComponent<AngleSoundWindowScript>();
+        angleSoundWindowScript = AngleSoundWindow.GetComponent<AngleSoundWindowScript>();
 
         if (this.accel == null)
         {
@@ -63,13 +63,13 @@ public class VerticalSoundScript : MonoBehaviour
             return;
         }
 
-        if (script.SoundAngleList != null)
+        if (angleSoundWindowScript.SoundAngleList != null)
         {
             float interval = 0.2f;
 
             float currentAngle = anglePanelScript.CurrentRollAngle;
 
-            foreach (var soundAngleItem in script.SoundAngleList)
+            foreach (var soundAngleItem in angleSoundWindowScript.SoundAngleList)
             {
                 if (soundAngleItem.EnabledAngle && (!audioSource.isPlaying) && soundAngleItem.Angle > currentAngle - interval &&
                     soundAngleItem.Angle < currentAngle + interval && soundAngleItem.SoundCount > 0)
