@@ -127,11 +127,6 @@ public class GameStateManager : MonoBehaviour
 {
     public static GameStateManager Instance;
 
-    public GameStateManager()
-    {
-
-    }
-
     public static GameState SavedGame = new GameState();
     private static bool isReady = false;
 

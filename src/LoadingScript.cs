@@ -7,10 +7,6 @@ public class LoadingScript : MonoBehaviour
 {
     private bool isInit;
 
-    public LoadingScript()
-    {
-    }
-
     // Use this for initialization
     private void Start()
     {

@@ -23,10 +23,6 @@ public class LocalizationManager : MonoBehaviour
     private bool isReady = false;
     private string missingTextString = "Localized text not found";
 
-    public LocalizationManager()
-    {
-    }
-
     public void Start()
     {
         if (Application.systemLanguage == SystemLanguage.Spanish)

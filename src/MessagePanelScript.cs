@@ -5,10 +5,6 @@ using Assets.Scripts.Utils;
 
 public class MessagePanelScript : MonoBehaviour
 {
-    public MessagePanelScript()
-    {
-    }
-
     // Update is called once per frame
     void Update()
     {

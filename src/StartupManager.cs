@@ -7,10 +7,6 @@ using Assets;
 
 public class StartupManager : MonoBehaviour
 {
-    public StartupManager()
-    {
-    }
-
     private IEnumerator Start()
     {
         while (!LocalizationManager.Instance.GetIsReady())
